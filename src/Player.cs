@@ -1292,7 +1292,7 @@ public partial class Player : MonoBehaviour {
                     missileScript__.HomingShots = true;
                 }
             }
-            if(_PlayerStats.HomingShots == true || _PlayerStats.HomingShots == true){
+            if(_PlayerStats.HomingShots == true || missileScript__.HomingShots == true){
                 missileScript__.HomingShots = true;
                 missileScript__.Target = ToAttack;
                 missileScript__.HomingShots_Delayed = Random.Range(0.1f, 0.4f);

@@ -1,0 +1,2 @@
+public class Drone1 : Drone {
+}

@@ -1,0 +1,2 @@
+public class Drone2 : Drone {
+}

@@ -1,0 +1,2 @@
+public class Drone3 : Drone {
+}

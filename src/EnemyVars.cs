@@ -1,0 +1,25 @@
+using UnityEngine;
+
+[RequireComponent(typeof(PhotonView))]
+public class EnemyVars : MonoBehaviour {
+    public float Health;
+    public bool IsBoss, BombsInstakill;
+    public float GoldenAmulet_Timer;
+    public Renderer[] _Renderer;
+    public AudioSource Audio_Hit;
+
+    public void DealDamage(float Dmg){
+        //Already dead or gone
+        if(this == null || Health <= 0f){
+            return;
+        }
+        Health -= Dmg;
+        if(Health <= 0f){
+            PhotonNetwork.Destroy(gameObject);
+        }
+    }
+
+    public void DoHitEffect(){
+        Audio_Hit.Play();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FireFeet : MonoBehaviour {
+    public ParticleSystem _ParticleSystem;
+    public float Dmg;
+}

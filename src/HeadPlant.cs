@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class HeadPlant : MonoBehaviour {
+    public Renderer Head_Renderer;
+}

@@ -1,0 +1,217 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class Player : MonoBehaviour {
+    //Missile set up like the Hook Rope shots; callers adjust the rest
+    Missile SpawnMissile(Vector3 Pos, Vector3 Dir){
+        Missile missileScript_ = ((GameObject)Instantiate(Resources.Load("Missile"), Pos, Quaternion.identity)).GetComponent<Missile>();
+        missileScript_.isMine = _PhotonView.isMine;
+        missileScript_._Color = _Color;
+        missileScript_.TargetDir = Dir;
+        missileScript_.DefaultSize = new Vector3(0.65f, 0.65f, 1f) * 2f;
+        missileScript_.ShotSpeed = _PlayerStats.ShotSpeed;
+        missileScript_.Damage = _PlayerStats.Damage;
+        missileScript_._HSV_Value = _HSV_Value;
+        return missileScript_;
+    }
+
+    [PunRPC]
+    void DoShowStats(){
+        if(_PhotonView.isMine == true){
+            MainNetwork._PhotonView.RPC("SendMsg", PhotonTargets.All, _PhotonView.viewID, "Dmg: " + _PlayerStats.Damage + "\nFire rate: " + _PlayerStats.FireRate + "\nSpeed: " + _PlayerStats.MoveSpeed + "\nCrit: " + _PlayerStats.CritChance + "%", 1f, false);
+        }
+    }
+
+    [PunRPC]
+    void DoSqueeze(float Amount){
+        //Update eases it back to one
+        _Animation_Pivot.localScale = new Vector3(Amount, 1f / Amount, 1f);
+    }
+
+    [PunRPC]
+    void DoBomb(Vector3 Pos, float Size, float Dmg){
+        BombShake = 0.5f;
+
+        //Each enemy is hit once even with several hitboxes; only the owner deals damage
+        HashSet<Transform> bombhit = new HashSet<Transform>();
+        Collider[] hits = Physics.OverlapSphere(Pos, 5f * Size, LayerMask.GetMask("EnemyHitBox"));
+        for(int b = 0; b < hits.Length; b++){
+            Transform enemy = hits[b].transform.GetComponent<HitBox>().Enemy;
+            if(bombhit.Contains(enemy) == false){
+                bombhit.Add(enemy);
+
+                EnemyVars EnemyVarsScript = enemy.GetComponent<EnemyVars>();
+                if(_PhotonView.isMine){
+                    if(EnemyVarsScript.BombsInstakill == true && EnemyVarsScript.IsBoss == false){
+                        EnemyVarsScript.DealDamage(EnemyVarsScript.Health);
+                    }else{
+                        EnemyVarsScript.DealDamage(10f * Dmg * _PlayerStats.Damage);
+                    }
+                }
+                EnemyVarsScript.DoHitEffect();
+            }
+        }
+    }
+
+    [PunRPC]
+    void DoActiveItem(string ItemName){
+        if(ItemName == "Dash"){
+            DashVal = 1f;
+            DashDir = Vector3.right;
+            if(Input_MoveDir < 0f){
+                DashDir = Vector3.left;
+            }
+        }
+        if(ItemName == "DmgBoost"){
+            DoDmgBoost = 5f;
+        }
+        if(ItemName == "DeterminedShots"){
+            DoDeterminedShots = 5;
+        }
+    }
+
+    [PunRPC]
+    void DoBoostedJumps(){
+        _Animation_Pivot.localScale = new Vector3(0.6f, 1.6f, 1f);
+    }
+
+    // The seeded spreads below come out the same on every client. Reseeding from real time
+    // afterwards restores varied rolls, as Random Shots does.
+    [PunRPC]
+    void DoJumpShots(Vector3 Pos, int Seed){
+        Random.InitState(Seed);
+        for(int s = 0; s < 5; s++){
+            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-45f, 45f)) * Vector3.down);
+        }
+        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+    }
+
+    [PunRPC]
+    void DoEmitSpikes(Vector3 Pos, Vector3 Dir, int Seed){
+        Random.InitState(Seed);
+        for(int s = 0; s < 6; s++){
+            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-60f, 60f)) * Dir);
+        }
+        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+    }
+
+    [PunRPC]
+    void DoSplashStomps(Vector3 Pos, int Seed){
+        Random.InitState(Seed);
+        for(int s = 0; s < 6; s++){
+            Missile splash = SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-80f, 80f)) * Vector3.up);
+            if(_PlayerStats.ExplosiveSplashes == true){
+                splash.ExplodingShots = true;
+            }
+        }
+        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+    }
+
+    [PunRPC]
+    void DoBurstShots(Vector3 Pos, Vector3 Dir, int Seed){
+        Random.InitState(Seed);
+        for(int s = 0; s < 5; s++){
+            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-15f, 15f)) * Dir);
+        }
+        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+    }
+
+    [PunRPC]
+    void DoSnowFlakes(Vector3 Pos){
+        //Ring of 8
+        for(int s = 0; s < 8; s++){
+            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, 45f * s) * Vector3.up)._Color = Color.white;
+        }
+    }
+
+    [PunRPC]
+    void DoCacophony(Vector3 Pos, Vector3 Dir){
+        for(int s = -1; s <= 1; s++){
+            Missile cacophony = SpawnMissile(Pos, Quaternion.Euler(0f, 0f, 20f * s) * Dir.normalized);
+            cacophony.DefaultSize = cacophony.DefaultSize * 2f;
+        }
+    }
+
+    [PunRPC]
+    void DoElectricGun(Vector3 Pos, float Angle, int Seed){
+        //The bolt's length comes from the seed so every client hits the same enemies
+        Random.InitState(Seed);
+        Vector3 BoltEnd = Pos + Quaternion.Euler(0f, 0f, Angle) * Vector3.right * Random.Range(12f, 18f);
+        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+
+        HashSet<Transform> bolthit = new HashSet<Transform>();
+        Collider[] hits = Physics.OverlapCapsule(Pos, BoltEnd, 1f, LayerMask.GetMask("EnemyHitBox"));
+        for(int b = 0; b < hits.Length; b++){
+            Transform enemy = hits[b].transform.GetComponent<HitBox>().Enemy;
+            if(bolthit.Contains(enemy) == false){
+                bolthit.Add(enemy);
+
+                EnemyVars EnemyVarsScript = enemy.GetComponent<EnemyVars>();
+                if(_PhotonView.isMine){
+                    EnemyVarsScript.DealDamage(2f * _PlayerStats.Damage);
+                }
+                EnemyVarsScript.DoHitEffect();
+            }
+        }
+    }
+
+    [PunRPC]
+    void DoGrenade(Vector3 Pos, Vector3 Dir, float Distance, float Damage, int Seed){
+        //Landing point, up to 1 unit sideways of the throw
+        Random.InitState(Seed);
+        Vector3 GrenadeLanding = Pos + Dir * 8f * Distance + new Vector3(-Dir.y, Dir.x, 0f) * Random.Range(-1f, 1f);
+        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+
+        if(_PhotonView.isMine == true){
+            MainNetwork._PhotonView.RPC("DoExplodeNew", PhotonTargets.All, _PhotonView.viewID, GrenadeLanding, new string[] { "Size:" + 4, "Dmg:" + Damage, "Color:" + _HSV_Value });
+        }
+    }
+
+    [PunRPC]
+    void DoGatlingGun(){
+        _PlayerItems.GatlingGun_ShootTimer = 2f;
+        _PlayerItems.GatlingGun_FireTimer = 0f;
+    }
+
+    [PunRPC]
+    void DoHeadPlant(int EnemyID){
+        _PlayerItems.HeadPlant_ToAttack = PhotonView.Find(EnemyID).GetComponentInChildren<HitBox>().transform;
+        _PlayerItems.HeadPlant_DoAttackAnim = 1f;
+    }
+
+    [PunRPC]
+    void DoHookRopeEnd(){
+        Rope_Pos = Vector3.zero;
+        Rope_Anim = 0f;
+        Rope_Dist = 0f;
+    }
+
+    [PunRPC]
+    void DoTeleportTo(Vector3 Pos){
+        _Transform.position = Pos;
+        LastPos = Pos;
+    }
+
+    [PunRPC]
+    void DiveHitEffect(Vector3 Pos, float Size){
+        GameObject DiveHit_Clone = (GameObject)Instantiate(Resources.Load("DiveHitEffect"), Pos, Quaternion.identity);
+        DiveHit_Clone.transform.localScale = DiveHit_Clone.transform.localScale * Size;
+        Destroy(DiveHit_Clone, 1f);
+    }
+
+    [PunRPC]
+    void DoDeathEffect(Vector3 Pos){
+        GameObject Death_Clone = (GameObject)Instantiate(Resources.Load("PlayerDeathEffect"), Pos, Quaternion.identity);
+        Death_Clone.GetComponent<Renderer>().material.color = _Color;
+        Destroy(Death_Clone, 2f);
+
+        Audio_Hit.Play();
+    }
+
+    [PunRPC]
+    void DoSafetyDuck(Vector3 Pos){
+        if(_PhotonView.isMine == true){
+            Invincible = 1f;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Portal : MonoBehaviour {
+    public static bool PlayerIsPorting;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Portal_Boss : MonoBehaviour {
+    public static bool PlayerIsPorting;
+}
