@@ -9,10 +9,6 @@ public class EnemyVars : MonoBehaviour {
     public AudioSource Audio_Hit;
 
     public void DealDamage(float Dmg){
-        //Already dead or gone
-        if(this == null || Health <= 0f){
-            return;
-        }
         Health -= Dmg;
         if(Health <= 0f){
             PhotonNetwork.Destroy(gameObject);

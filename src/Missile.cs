@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//The shot's settings, read by the missile's own flight code
+//A shot's settings, as the player sets them up
 public class Missile : MonoBehaviour {
     public int PlayerID;
     public bool isMine, MoneyPower, DoCrit;

@@ -46,7 +46,7 @@ public class PhotonView : MonoBehaviour {
         for(int i = 0; i < scripts.Length; i++){
             MethodInfo method;
             if(RPCMethods(scripts[i].GetType()).TryGetValue(methodName, out method) == true){
-                method.Invoke(scripts[i], parameters);
+                method.Invoke(scripts[i], BindingFlags.DoNotWrapExceptions, null, parameters, null);
                 found = true;
             }
         }
