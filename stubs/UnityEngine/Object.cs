@@ -41,6 +41,24 @@ namespace UnityEngine {
             obj.DestroyNow();
         }
 
+        //The live objects of a type: GameObjects or components of active objects in the scene
+        public static T[] FindObjectsOfType<T>() where T : Object {
+            List<T> l = new List<T>();
+            foreach(GameObject g in Engine.Scene){
+                if(g.activeInHierarchy == true){
+                    if(g is T){
+                        l.Add((T)(Object)g);
+                    }
+                    foreach(Component c in g.Components){
+                        if(c is T){
+                            l.Add((T)(Object)c);
+                        }
+                    }
+                }
+            }
+            return l.ToArray();
+        }
+
         public static Object Instantiate(Object original){
             return Instantiate(original, ((GameObject)original).transform.position, Quaternion.identity);
         }
