@@ -75,45 +75,39 @@ public partial class Player : MonoBehaviour {
         _Animation_Pivot.localScale = new Vector3(0.6f, 1.6f, 1f);
     }
 
-    // The seeded spreads below come out the same on every client. Reseeding from real time
-    // afterwards restores varied rolls, as Random Shots does.
-    [PunRPC]
-    void DoJumpShots(Vector3 Pos, int Seed){
+    //Count missiles within ±Spread degrees of Dir. The seed makes the spread the same on every
+    //client; reseeding from real time afterwards restores varied rolls, as Random Shots does.
+    Missile[] SpawnSpread(Vector3 Pos, Vector3 Dir, int Count, float Spread, int Seed){
+        Missile[] spread = new Missile[Count];
         Random.InitState(Seed);
-        for(int s = 0; s < 5; s++){
-            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-45f, 45f)) * Vector3.down);
+        for(int s = 0; s < Count; s++){
+            spread[s] = SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-Spread, Spread)) * Dir);
         }
         Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+        return spread;
+    }
+
+    [PunRPC]
+    void DoJumpShots(Vector3 Pos, int Seed){
+        SpawnSpread(Pos, Vector3.down, 5, 45f, Seed);
     }
 
     [PunRPC]
     void DoEmitSpikes(Vector3 Pos, Vector3 Dir, int Seed){
-        Random.InitState(Seed);
-        for(int s = 0; s < 6; s++){
-            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-60f, 60f)) * Dir);
-        }
-        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+        SpawnSpread(Pos, Dir, 6, 60f, Seed);
     }
 
     [PunRPC]
     void DoSplashStomps(Vector3 Pos, int Seed){
-        Random.InitState(Seed);
-        for(int s = 0; s < 6; s++){
-            Missile splash = SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-80f, 80f)) * Vector3.up);
-            if(_PlayerStats.ExplosiveSplashes == true){
-                splash.ExplodingShots = true;
-            }
+        Missile[] splash = SpawnSpread(Pos, Vector3.up, 6, 80f, Seed);
+        for(int s = 0; s < splash.Length; s++){
+            splash[s].ExplodingShots = _PlayerStats.ExplosiveSplashes;
         }
-        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
     }
 
     [PunRPC]
     void DoBurstShots(Vector3 Pos, Vector3 Dir, int Seed){
-        Random.InitState(Seed);
-        for(int s = 0; s < 5; s++){
-            SpawnMissile(Pos, Quaternion.Euler(0f, 0f, Random.Range(-15f, 15f)) * Dir);
-        }
-        Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
+        SpawnSpread(Pos, Dir, 5, 15f, Seed);
     }
 
     [PunRPC]
