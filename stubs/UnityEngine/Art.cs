@@ -23,7 +23,6 @@ namespace UnityEngine {
     public class SkinnedMeshRenderer : Renderer {
         Dictionary<int, float> Weights = new Dictionary<int, float>();
         public void SetBlendShapeWeight(int index, float value){ Weights[index] = value; }
-        public float GetBlendShapeWeight(int index){ float v; Weights.TryGetValue(index, out v); return v; }
 
         internal override void Copied(){
             base.Copied();
@@ -57,9 +56,6 @@ namespace UnityEngine {
         public void SetFloat(string name, float value){ Floats[name] = value; }
         public void SetColor(string name, Color value){ Colors[name] = value; }
         public void SetVector(string name, Vector4 value){ Vectors[name] = value; }
-        public float GetFloat(string name){ float v; Floats.TryGetValue(name, out v); return v; }
-        public Color GetColor(string name){ Color v; Colors.TryGetValue(name, out v); return v; }
-        public Vector4 GetVector(string name){ Vector4 v; Vectors.TryGetValue(name, out v); return v; }
     }
 
     public class ParticleSystem : Component {
@@ -107,11 +103,9 @@ namespace UnityEngine {
 
     public class Animation : Behaviour {
         Dictionary<string, AnimationState> States = new Dictionary<string, AnimationState>();
-        //The last clip asked for by CrossFade
-        public string lastPlayed { get; private set; }
-
-        public void CrossFade(string animation){ lastPlayed = animation; }
-        public void CrossFade(string animation, float fadeLength){ lastPlayed = animation; }
+        //Nothing is played
+        public void CrossFade(string animation){}
+        public void CrossFade(string animation, float fadeLength){}
 
         //A state is made on first use
         public AnimationState this[string name] {

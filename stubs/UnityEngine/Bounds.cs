@@ -11,8 +11,6 @@ namespace UnityEngine {
         public Vector3 max { get { return center + extents; } }
 
         public Vector3 ClosestPoint(Vector3 point){ return Vector3.Max(min, Vector3.Min(max, point)); }
-        public bool Contains(Vector3 p){ Vector3 a = min; Vector3 b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
-        public bool Intersects(Bounds o){ Vector3 a = min; Vector3 b = max; Vector3 oa = o.min; Vector3 ob = o.max; return a.x <= ob.x && b.x >= oa.x && a.y <= ob.y && b.y >= oa.y && a.z <= ob.z && b.z >= oa.z; }
         public void Encapsulate(Vector3 point){ SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
         public void Encapsulate(Bounds o){ Encapsulate(o.min); Encapsulate(o.max); }
         void SetMinMax(Vector3 a, Vector3 b){ extents = (b - a) * 0.5f; center = a + extents; }

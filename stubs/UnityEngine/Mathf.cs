@@ -4,8 +4,6 @@ using System;
 namespace UnityEngine {
     public static class Mathf {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
 
         public static float Clamp(float value, float min, float max){ if(value < min){ return min; } if(value > max){ return max; } return value; }
@@ -30,10 +28,6 @@ namespace UnityEngine {
         public static int Min(int a, int b){ return a < b ? a : b; }
         public static float Max(float a, float b){ return a > b ? a : b; }
         public static int Max(int a, int b){ return a > b ? a : b; }
-        public static float Sqrt(float f){ return (float)Math.Sqrt(f); }
-        public static float Sign(float f){ return f >= 0f ? 1f : -1f; }
-        public static float Sin(float f){ return (float)Math.Sin(f); }
-        public static float Cos(float f){ return (float)Math.Cos(f); }
         public static float Atan2(float y, float x){ return (float)Math.Atan2(y, x); }
         public static float SmoothStep(float from, float to, float t){
             t = Clamp01(t);

@@ -9,24 +9,12 @@ namespace UnityEngine {
         public Vector2(float x, float y){ this.x = x; this.y = y; }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-        public Vector2 normalized { get { float m = magnitude; if(m > 1e-5f){ return this / m; }else{ return zero; } } }
 
         public static implicit operator Vector3(Vector2 v){ return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v){ return new Vector2(v.x, v.y); }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b){ return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b){ return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a){ return new Vector2(-a.x, -a.y); }
-        public static Vector2 operator *(Vector2 a, float d){ return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a){ return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d){ return new Vector2(a.x / d, a.y / d); }
-        public static bool operator ==(Vector2 a, Vector2 b){ return (a - b).sqrMagnitude < 1e-10f; }
-        public static bool operator !=(Vector2 a, Vector2 b){ return !(a == b); }
-        public override bool Equals(object o){ return o is Vector2 && ((Vector2)o).x == x && ((Vector2)o).y == y; }
-        public override int GetHashCode(){ return HashCode.Combine(x, y); }
-        public override string ToString(){ return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")"; }
 
         public static float Distance(Vector2 a, Vector2 b){ return (a - b).magnitude; }
     }
