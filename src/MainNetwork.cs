@@ -52,16 +52,9 @@ public class MainNetwork : MonoBehaviour {
             }
         }
 
-        //Each enemy is hit once, even with several hitboxes in range
-        HashSet<Transform> enemies = new HashSet<Transform>();
-        Collider[] hits = Physics.OverlapSphere(Pos, Size, LayerMask.GetMask("EnemyHitBox"));
-        for(int i = 0; i < hits.Length; i++){
-            enemies.Add(hits[i].transform.GetComponent<HitBox>().Enemy);
-        }
-        // Only the client that owns the player deals the damage, every client plays the hit effect.
+        //Each enemy is hit once; only the client that owns the player deals the damage, every client plays the hit effect
         bool isMine = PhotonView.Find(PlayerID).isMine;
-        foreach(Transform enemy in enemies){
-            EnemyVars EnemyVarsScript = enemy.GetComponent<EnemyVars>();
+        foreach(EnemyVars EnemyVarsScript in EnemyVars.Hit(Physics.OverlapSphere(Pos, Size, LayerMask.GetMask("EnemyHitBox")))){
             if(isMine == true){
                 EnemyVarsScript.DealDamage(Dmg);
             }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public partial class Player : MonoBehaviour {
@@ -32,24 +31,16 @@ public partial class Player : MonoBehaviour {
     void DoBomb(Vector3 Pos, float Size, float Dmg){
         BombShake = 0.5f;
 
-        //Each enemy is hit once even with several hitboxes; only the owner deals damage
-        HashSet<Transform> bombhit = new HashSet<Transform>();
-        Collider[] hits = Physics.OverlapSphere(Pos, 5f * Size, LayerMask.GetMask("EnemyHitBox"));
-        for(int b = 0; b < hits.Length; b++){
-            Transform enemy = hits[b].transform.GetComponent<HitBox>().Enemy;
-            if(bombhit.Contains(enemy) == false){
-                bombhit.Add(enemy);
-
-                EnemyVars EnemyVarsScript = enemy.GetComponent<EnemyVars>();
-                if(_PhotonView.isMine){
-                    if(EnemyVarsScript.BombsInstakill == true && EnemyVarsScript.IsBoss == false){
-                        EnemyVarsScript.DealDamage(EnemyVarsScript.Health);
-                    }else{
-                        EnemyVarsScript.DealDamage(10f * Dmg * _PlayerStats.Damage);
-                    }
+        //Only the owner deals damage, every client plays the hit effect
+        foreach(EnemyVars EnemyVarsScript in EnemyVars.Hit(Physics.OverlapSphere(Pos, 5f * Size, LayerMask.GetMask("EnemyHitBox")))){
+            if(_PhotonView.isMine){
+                if(EnemyVarsScript.BombsInstakill == true && EnemyVarsScript.IsBoss == false){
+                    EnemyVarsScript.DealDamage(EnemyVarsScript.Health);
+                }else{
+                    EnemyVarsScript.DealDamage(10f * Dmg * _PlayerStats.Damage);
                 }
-                EnemyVarsScript.DoHitEffect();
             }
+            EnemyVarsScript.DoHitEffect();
         }
     }
 
@@ -133,19 +124,11 @@ public partial class Player : MonoBehaviour {
         Vector3 BoltEnd = Pos + Quaternion.Euler(0f, 0f, Angle) * Vector3.right * Random.Range(12f, 18f);
         Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
 
-        HashSet<Transform> bolthit = new HashSet<Transform>();
-        Collider[] hits = Physics.OverlapCapsule(Pos, BoltEnd, 1f, LayerMask.GetMask("EnemyHitBox"));
-        for(int b = 0; b < hits.Length; b++){
-            Transform enemy = hits[b].transform.GetComponent<HitBox>().Enemy;
-            if(bolthit.Contains(enemy) == false){
-                bolthit.Add(enemy);
-
-                EnemyVars EnemyVarsScript = enemy.GetComponent<EnemyVars>();
-                if(_PhotonView.isMine){
-                    EnemyVarsScript.DealDamage(2f * _PlayerStats.Damage);
-                }
-                EnemyVarsScript.DoHitEffect();
+        foreach(EnemyVars EnemyVarsScript in EnemyVars.Hit(Physics.OverlapCapsule(Pos, BoltEnd, 1f, LayerMask.GetMask("EnemyHitBox")))){
+            if(_PhotonView.isMine){
+                EnemyVarsScript.DealDamage(2f * _PlayerStats.Damage);
             }
+            EnemyVarsScript.DoHitEffect();
         }
     }
 
