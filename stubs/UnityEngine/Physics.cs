@@ -20,10 +20,50 @@ namespace UnityEngine {
         public override Bounds bounds { get { return new Bounds(transform.position + Vector3.Scale(center, transform.lossyScale), Abs(Vector3.Scale(size, transform.lossyScale))); } }
     }
 
-    //Player.cs makes its own ground, wall and ceiling checks, so Move only moves
+    //The controller's body is a box of half size (1, 1, 1) around the position. Move goes axis by axis (x, y, z) and stops
+    //each at contact with a solid box (Default layer), a skin short of it as the engine's controller keeps one; a box the
+    //body already overlaps when the move starts does not stop it.
     public class CharacterController : Component {
+        const float Skin = 0.001f;
+
         public void Move(Vector3 motion){
-            transform.position += motion;
+            List<Bounds> solid = new List<Bounds>();
+            foreach(Collider c in Physics.Colliders(1)){
+                if(Overlaps(transform.position, c.bounds, -1) == false){
+                    solid.Add(c.bounds);
+                }
+            }
+            Vector3 p = transform.position;
+            for(int axis = 0; axis < 3; axis++){
+                float d = Axis(motion, axis);
+                foreach(Bounds b in solid){
+                    if(Overlaps(p, b, axis) == false){
+                        continue;
+                    }
+                    if(d > 0f && Axis(p, axis) + 1f <= Axis(b.min, axis) + Skin){
+                        d = Mathf.Min(d, Mathf.Max(0f, Axis(b.min, axis) - Skin - (Axis(p, axis) + 1f)));
+                    }
+                    if(d < 0f && Axis(p, axis) - 1f >= Axis(b.max, axis) - Skin){
+                        d = Mathf.Max(d, Mathf.Min(0f, Axis(b.max, axis) + Skin - (Axis(p, axis) - 1f)));
+                    }
+                }
+                p += new Vector3(axis == 0 ? d : 0f, axis == 1 ? d : 0f, axis == 2 ? d : 0f);
+            }
+            transform.position = p;
+        }
+
+        //Whether the body at p overlaps the box by more than the skin on every axis but the skipped one
+        static bool Overlaps(Vector3 p, Bounds b, int skip){
+            for(int axis = 0; axis < 3; axis++){
+                if(axis != skip && (Axis(p, axis) + 1f <= Axis(b.min, axis) + Skin || Axis(p, axis) - 1f >= Axis(b.max, axis) - Skin)){
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        static float Axis(Vector3 v, int axis){
+            return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
         }
     }
 
@@ -66,7 +106,7 @@ namespace UnityEngine {
 
     public static class Physics {
         //Enabled box colliders of active scene objects whose layer is in the mask
-        static List<Collider> Colliders(int layerMask){
+        internal static List<Collider> Colliders(int layerMask){
             List<Collider> l = new List<Collider>();
             foreach(GameObject g in Engine.Scene){
                 if((layerMask & (1 << g.layer)) != 0 && g.activeInHierarchy == true){

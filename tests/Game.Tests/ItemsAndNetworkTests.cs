@@ -9,7 +9,7 @@ public class ItemsAndNetworkTests {
     }
 
     [Fact]
-    public void DronesStarsAndElectricField(){
+    public void DronesStarsElectricFieldAndFireFeet(){
         Player player = TestScene.New(new Vector3(0f, 1f, 0f));
         //Hitbox edge 1.3 from the player: out of the field's reach (1.1) at one stack, in it (1.35) at two
         EnemyVars enemy = Scene.Enemy("Enemy", new Vector3(2.3f, 1f, 0f), 100f);
@@ -35,6 +35,14 @@ public class ItemsAndNetworkTests {
         float health = enemy.Health;
         Scene.Run(1f);
         Assert.Equal(health, enemy.Health);
+
+        //Fire Feet: one fire a tile, standing still or running (left, away from the enemy)
+        SetCount(player, "FireFeet", 1);
+        Scene.Run(2f);
+        Assert.Equal(1, TestScene.Count<FireFeet>());
+        TestScene.Move(-1f);
+        Scene.Run(1f);
+        Assert.Equal(1 - Mathf.RoundToInt(player.transform.position.x), TestScene.Count<FireFeet>());
     }
 
     [Fact]

@@ -51,6 +51,7 @@ public class MovementTests {
         Assert.True(player.transform.position.y > 8f);
         Scene.Run(1.5f);
         Assert.True(player.isGrounded);
+        Assert.Equal(1f, player.transform.position.y, 2);
         Assert.Equal(1, MainNetwork.GameOverStats_Count["Jumps"]);
 
         //One air jump; a third press is refused and waits
@@ -85,16 +86,23 @@ public class MovementTests {
 
     [Fact]
     public void Walls(){
-        //A wall face 1 right of the player: touched (within 1.04), not stood on (0.98)
-        Player player = TestScene.New(new Vector3(1f, 15f, 0f));
+        //A wall face at x 2, 2 right of the player in the air
+        Player player = TestScene.New(new Vector3(0f, 15f, 0f));
         Scene.Box("Wall", "Default", new Vector3(3f, 10f, 0f), new Vector3(2f, 20f, 2f));
 
-        //Sliding down caps the fall at -8
-        Scene.Run(0.5f);
-        Assert.Equal(1, player.walltouch);
+        //Pressed against it, the player slides down with its side at the face; the fall is capped at -8
+        TestScene.Move(1f);
+        Scene.Run(0.25f);
+        for(int f = 0; f < 30; f++){
+            Engine.Step(1f / 60f);
+            Assert.Equal(1, player.walltouch);
+            Assert.False(player.isGrounded);
+            Assert.Equal(1f, player.transform.position.x, 2);
+        }
         Assert.Equal(-8f, player.moveDirection.y);
 
         //A wall jump pushes away from the wall
+        TestScene.Move(0f);
         Jump();
         Scene.Run(1f / 60f);
         Assert.Equal(1, player.DoJump);
@@ -102,6 +110,13 @@ public class MovementTests {
         Scene.Run(0.2f);
         Assert.True(player.transform.position.x < -2f);
         Assert.Equal(1, MainNetwork.GameOverStats_Count["Jumps"]);
+
+        //Running back into it stops the player at the face, down on the floor
+        TestScene.Move(1f);
+        Scene.Run(3f);
+        Assert.True(player.isGrounded);
+        Assert.Equal(1f, player.transform.position.x, 2);
+        Assert.Equal(1f, player.transform.position.y, 2);
     }
 
     [Fact]
