@@ -12,5 +12,5 @@ public class Missile : MonoBehaviour {
     [System.NonSerialized] public LevelSettings _LevelSettings;
     [System.NonSerialized] public Transform _Player;
     [System.NonSerialized] public Player _PlayerScript;
-    [System.NonSerialized] public Transform Target;
+    public Transform Target;
 }

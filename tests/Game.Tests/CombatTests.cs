@@ -197,13 +197,13 @@ public class CombatTests {
         }
     }
 
-    //A missile made homing by Rainbow Shots also gets the target (about 1 shot in 9, seeded by TestScene.New)
+    //A missile made homing by Rainbow Shots, and its Triple Shots copies, get the target (about 1 shot in 9, seeded by TestScene.New)
     [Fact]
     public void RainbowHomingShotsGetTarget(){
         Player player = TestScene.New(new Vector3(0f, 0.78f, 0f), 1);
         Scene.Enemy("Enemy", new Vector3(4f, 1f, 0f), 1000f);
         player._PlayerStats.FireRate_Base = 10f;
-        TestScene.Give(player, "RainbowShots");
+        TestScene.Give(player, "RainbowShots", "TripleShots");
         Scene.Run(2f);
         int homing = 0;
         foreach(Missile m in UnityEngine.Object.FindObjectsOfType<Missile>()){
