@@ -1,8 +1,6 @@
 using System.Collections;
-using System.Runtime.Versioning;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Linq;
 
 public partial class Player : MonoBehaviour {
     /// <summary>
