@@ -125,7 +125,7 @@ public partial class Player : MonoBehaviour {
                     // message shows the remaining count, for example 3 − 0 = 3 on the first touch.
                     // From the third touch on, normal damage applies.
                     if(_PlayerStats.LavaBoots == true && LavaBootsNumb < 3){
-                        MainNetwork._PhotonView.RPC("SendMsg", PhotonTargets.All, _PhotonView.viewID, ((int)(3 - LavaBootsNumb)).ToString(), 0f, false);
+                        MainNetwork._PhotonView.RPC("SendMsg", PhotonTargets.All, _PhotonView.viewID, (3 - LavaBootsNumb).ToString(), 0f, false);
                     }else{
                         Hit = 2f;
                         Invincible = 3f;                        
@@ -1103,7 +1103,7 @@ public partial class Player : MonoBehaviour {
                 //Ghost
                 int CurrLevel = Mathf.RoundToInt(_Transform.position.z / 100f) * 100;
                 if(((LevelSettings)LevelMaster._LevelSettings_Hash[CurrLevel]).EnemyCount > 0){
-                    GameObject ghost = (GameObject)PhotonNetwork.Instantiate("PlayerGhost", _Transform.position, Quaternion.identity, 0, new object[] { _HSV_Value, gameObject.name, LocalPlayer, _PhotonView.viewID});
+                    GameObject ghost = PhotonNetwork.Instantiate("PlayerGhost", _Transform.position, Quaternion.identity, 0, new object[] { _HSV_Value, gameObject.name, LocalPlayer, _PhotonView.viewID});
                     GhostPlayer = ghost.transform;
                 }
 
@@ -1313,7 +1313,7 @@ public partial class Player : MonoBehaviour {
 
                         // The copies clone the missile after all its upgrades have been applied,
                         // which is why this step comes after them.
-                        GameObject missile_mult_clone = (GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity);
+                        GameObject missile_mult_clone = Instantiate(missile__, _Transform.position, Quaternion.identity);
                         Missile missileScript__mult = missile_mult_clone.GetComponent<Missile>();
                         missileScript__mult.TargetDir = hits[v].transform.position - _Transform.position;
                         missileScript__mult.TargetDir.z = 0f;
@@ -1327,14 +1327,14 @@ public partial class Player : MonoBehaviour {
 
             //Triple Shots
             if(_PlayerStats.TripleShots == true){
-                GameObject mF1 = (GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity);
+                GameObject mF1 = Instantiate(missile__, _Transform.position, Quaternion.identity);
                 Missile mT1 = mF1.GetComponent<Missile>();
                 mT1.TargetDir = ToAttack.position - _Transform.position;
                 mT1.TargetDir.z = 0f;
                 mT1.TargetDir = Quaternion.Euler(0f, 0f, -20f) * mT1.TargetDir.normalized;
                 mT1.HomingShots_Delayed = Random.Range(0.2f, 0.5f);
 
-                GameObject mF2 = (GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity);
+                GameObject mF2 = Instantiate(missile__, _Transform.position, Quaternion.identity);
                 Missile mT2 = mF2.GetComponent<Missile>();
                 mT2.TargetDir = ToAttack.position - _Transform.position;
                 mT2.TargetDir.z = 0f;
@@ -1346,7 +1346,7 @@ public partial class Player : MonoBehaviour {
 
             //Double Shots
             if(_PlayerStats.DoubleShots == true){
-                GameObject mF1 = (GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity);
+                GameObject mF1 = Instantiate(missile__, _Transform.position, Quaternion.identity);
                 mF1.GetComponent<Missile>().HomingShots_Delayed = Random.Range(0.2f, 0.5f);
                 mF1.transform.position = mF1.transform.position + Quaternion.Euler(0f, 0f, 90f)  * (ToAttack.position - _Transform.position).normalized;
 
@@ -1360,7 +1360,7 @@ public partial class Player : MonoBehaviour {
                 // The chance is 0.15 plus 0.85 × stacks / 6, so six stacks make it certain.
                 // Dividing by 6f keeps this a float.
                 if(Random.value <= 0.15f + (_PlayerStats.AbilitiesCount["ExtraShot"] / 6f) * 0.85f){
-                    GameObject lk_clone = (GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity);
+                    GameObject lk_clone = Instantiate(missile__, _Transform.position, Quaternion.identity);
                     Missile mT2 = lk_clone.GetComponent<Missile>();
                     mT2._Color *= 1.5f;
                     mT2.ShotSpeed *= 1.1f;
@@ -1379,7 +1379,7 @@ public partial class Player : MonoBehaviour {
                 // Reseeding from the position gives the same random direction on every client for
                 // the same spot. Reseeding from real time afterwards restores varied rolls.
                 Random.InitState(Mathf.RoundToInt(_Transform.position.x + _Transform.position.y));
-                GameObject rs_clone = (GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity);
+                GameObject rs_clone = Instantiate(missile__, _Transform.position, Quaternion.identity);
                 rs_clone.GetComponent<Missile>().TargetDir = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0f).normalized;
                 Random.InitState(Mathf.RoundToInt(Time.realtimeSinceStartup * 10f));
                 rs_clone.GetComponent<Missile>().HomingShots_Delayed = Random.Range(0.2f, 0.5f);
@@ -1388,7 +1388,7 @@ public partial class Player : MonoBehaviour {
 
             //Swirl Shots
             if(_PlayerStats.SwirlShots == true){
-                Missile ss_miss1 = ((GameObject)Instantiate(missile__, _Transform.position, Quaternion.identity)).GetComponent<Missile>();
+                Missile ss_miss1 = Instantiate(missile__, _Transform.position, Quaternion.identity).GetComponent<Missile>();
                 // Using network time keeps the spin angle the same on all clients.
                 ss_miss1.GetComponent<Missile>().TargetDir = Quaternion.Euler(0f, 0f, 360f * MyFunctions.MyFunctions.NetworkTime01(0.20123f)) * Vector3.up;
                 ss_miss1.GetComponent<Missile>().Damage = ss_miss1.GetComponent<Missile>().Damage * 0.75f;
@@ -2137,7 +2137,7 @@ public partial class Player : MonoBehaviour {
             if(PlasmaGunTimer <= 0f){
                 PlasmaGunTimer = 3f;
 
-                GameObject ss_miss1 = (GameObject)PhotonNetwork.Instantiate("PlasmaGunEff", _Transform.position, Quaternion.identity, 0, new object[] { ToAttack.position - _Transform.position });
+                GameObject ss_miss1 = PhotonNetwork.Instantiate("PlasmaGunEff", _Transform.position, Quaternion.identity, 0, new object[] { ToAttack.position - _Transform.position });
             }
         }
 

@@ -14,7 +14,7 @@ public static class PhotonNetwork {
         if(prefab.GetComponent<PhotonView>() == null){
             prefab.AddComponent<PhotonView>();
         }
-        GameObject copy = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+        GameObject copy = UnityEngine.Object.Instantiate(prefab, position, rotation);
         copy.GetComponent<PhotonView>().instantiationData = data;
         return copy;
     }

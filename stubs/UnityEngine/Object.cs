@@ -63,6 +63,10 @@ namespace UnityEngine {
             return Instantiate(original, ((GameObject)original).transform.position, Quaternion.identity);
         }
 
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object{
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+
         //The rotation is accepted and not kept: Transform has no rotation here
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation){
             GameObject src = (GameObject)original;
