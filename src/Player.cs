@@ -1807,7 +1807,7 @@ public partial class Player : MonoBehaviour {
             if(_PlayerItems.HeadPlant_DoAttackAnim <= 0f){
                 //Not in anim
                 if(Input_MoveDir < 0f || Input_MoveDir > 0f){
-                    _PlayerItems.HeadPlant_Pivot.localPosition = Vector3.Lerp(_PlayerItems.HeadPlant_Pivot.localPosition, Vector3.up * (0.5999999f + Mathf.SmoothStep(0f, 1f, Mathf.PingPong(Time.time * 5f, 1f)) * 6f), 3f * Time.deltaTime);
+                    _PlayerItems.HeadPlant_Pivot.localPosition = Vector3.Lerp(_PlayerItems.HeadPlant_Pivot.localPosition, Vector3.up * (0.6f + Mathf.SmoothStep(0f, 1f, Mathf.PingPong(Time.time * 5f, 1f)) * 6f), 3f * Time.deltaTime);
                     _PlayerItems.HeadPlant_Animation.CrossFade("idle2");
                 }else{
                     _PlayerItems.HeadPlant_Pivot.localPosition = Vector3.Lerp(_PlayerItems.HeadPlant_Pivot.localPosition, Vector3.up * (3.1f + Mathf.SmoothStep(0f, 1f, Mathf.PingPong(Time.time * 1f, 1f))), 3f * Time.deltaTime);
@@ -2001,7 +2001,6 @@ public partial class Player : MonoBehaviour {
             //Summon All
             while(_PlayerItems.WhimsicalStar_List.Count < 4){
                 GameObject ws_clone = PhotonNetwork.Instantiate("WhimsicalStar", _Transform.position, Quaternion.identity, 0, new object[] { _PhotonView.viewID, _HSV_Value, _PlayerItems.WhimsicalStar_List.Count });
-                WhimsicalStar ws_clone_script = ws_clone.GetComponent<WhimsicalStar>();
                 _PlayerItems.WhimsicalStar_List.Add(ws_clone);
             }
         }else{
