@@ -282,9 +282,9 @@ public partial class Player : MonoBehaviour {
                         // use and the next room update, the local read can still be stale.
                         if(!Current_LevelSettings.IsTutorial == true && Current_LevelSettings.Event != "Hub" && CrazyBombs == false){
                             //Update Number Of Bombs
-                            ExitGames.Client.Photon.Hashtable ExitGames_Internal_Hash = new ExitGames.Client.Photon.Hashtable();
-                            ExitGames_Internal_Hash.Add(_PhotonView.viewID + "Bombs", (int)PhotonNetwork.room.CustomProperties[_PhotonView.viewID + "Bombs"] - 1);
-                            PhotonNetwork.room.SetCustomProperties(ExitGames_Internal_Hash);
+                            ExitGames.Client.Photon.Hashtable BombsHash = new ExitGames.Client.Photon.Hashtable();
+                            BombsHash.Add(_PhotonView.viewID + "Bombs", (int)PhotonNetwork.room.CustomProperties[_PhotonView.viewID + "Bombs"] - 1);
+                            PhotonNetwork.room.SetCustomProperties(BombsHash);
                             
                             MainNetwork.GameOverStats("BombsUsed");
                         }
@@ -1596,8 +1596,8 @@ public partial class Player : MonoBehaviour {
         if(_PhotonView.isMine == true){
             if(_PlayerStats.KamikazeBomb == true){
                 if(_PlayerItems.KamikazeBomb_GameObject == null){
-                    GameObject cg__ = PhotonNetwork.Instantiate("KamikazeBomb", _Transform.position, Quaternion.identity, 0, new object[] { _PhotonView.viewID });
-                    _PlayerItems.KamikazeBomb_GameObject = cg__;
+                    GameObject KamikazeBomb_Clone = PhotonNetwork.Instantiate("KamikazeBomb", _Transform.position, Quaternion.identity, 0, new object[] { _PhotonView.viewID });
+                    _PlayerItems.KamikazeBomb_GameObject = KamikazeBomb_Clone;
                 }
             }else{
                 if(_PlayerItems.KamikazeBomb_GameObject != null){
@@ -1610,8 +1610,8 @@ public partial class Player : MonoBehaviour {
         if(_PhotonView.isMine == true){
             if(_PlayerStats.MeleeDrone == true){
                 if(_PlayerItems.MeleeDrone_GameObject == null){
-                    GameObject cg__ = PhotonNetwork.Instantiate("MeleeDrone", _Transform.position, Quaternion.identity, 0, new object[] { _PhotonView.viewID });
-                    _PlayerItems.MeleeDrone_GameObject = cg__;
+                    GameObject MeleeDrone_Clone = PhotonNetwork.Instantiate("MeleeDrone", _Transform.position, Quaternion.identity, 0, new object[] { _PhotonView.viewID });
+                    _PlayerItems.MeleeDrone_GameObject = MeleeDrone_Clone;
                 }
             }else{
                 if(_PlayerItems.MeleeDrone_GameObject != null){

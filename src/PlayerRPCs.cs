@@ -3,15 +3,15 @@ using UnityEngine;
 public partial class Player : MonoBehaviour {
     //Missile set up like the Hook Rope shots; callers adjust the rest
     Missile SpawnMissile(Vector3 Pos, Vector3 Dir){
-        Missile missileScript_ = ((GameObject)Instantiate(Resources.Load("Missile"), Pos, Quaternion.identity)).GetComponent<Missile>();
-        missileScript_.isMine = _PhotonView.isMine;
-        missileScript_._Color = _Color;
-        missileScript_.TargetDir = Dir;
-        missileScript_.DefaultSize = new Vector3(0.65f, 0.65f, 1f) * 2f;
-        missileScript_.ShotSpeed = _PlayerStats.ShotSpeed;
-        missileScript_.Damage = _PlayerStats.Damage;
-        missileScript_._HSV_Value = _HSV_Value;
-        return missileScript_;
+        Missile missile = ((GameObject)Instantiate(Resources.Load("Missile"), Pos, Quaternion.identity)).GetComponent<Missile>();
+        missile.isMine = _PhotonView.isMine;
+        missile._Color = _Color;
+        missile.TargetDir = Dir;
+        missile.DefaultSize = new Vector3(0.65f, 0.65f, 1f) * 2f;
+        missile.ShotSpeed = _PlayerStats.ShotSpeed;
+        missile.Damage = _PlayerStats.Damage;
+        missile._HSV_Value = _HSV_Value;
+        return missile;
     }
 
     [PunRPC]
